@@ -35,6 +35,7 @@ public class AudioController : MonoBehaviour
     public AudioClip Hit;
     public AudioClip Miss;
     public AudioClip LoseStinger;
+    public AudioClip WinStinger;
 
     public float defaultMusicVolume = 0.4f;
 
@@ -56,11 +57,12 @@ public class AudioController : MonoBehaviour
 	}
 
     /// <summary>
-    /// Fades are separate coroutines per source, so calling this while a battle fade still runs
-    /// lets both adjust the same volume at once.
+    /// Fades are separate coroutines per source; a state ends the fades still running first, so
+    /// two never adjust the same volume at once.
     /// </summary>
     public void RitualMusicState()
     {
+        StopAllCoroutines();
         StartCoroutine(FadeOut(LowGuitar));
         StartCoroutine(FadeOut(HighGuitar));
         StartCoroutine(FadeIn(PlayerAmbient));
@@ -68,6 +70,7 @@ public class AudioController : MonoBehaviour
 
     public void BattleMusicState()
     {
+        StopAllCoroutines();
         StartCoroutine(FadeIn(LowGuitar));
         StartCoroutine(FadeIn(HighGuitar));
         StartCoroutine(FadeOut(PlayerAmbient));
@@ -75,7 +78,7 @@ public class AudioController : MonoBehaviour
 
     public void PlayWinStinger()
     {
-
+        Misc.PlayOneShot(WinStinger);
     }
 
     public void PlayLostStinger()
@@ -85,7 +88,7 @@ public class AudioController : MonoBehaviour
 
     public void PlayEnemyDeathCry()
     {
-
+        PlayEnemyCall();
     }
 
     public void PlayUIHover()

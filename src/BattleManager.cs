@@ -37,6 +37,7 @@ public class BattleManager : MonoBehaviour
         public void Reset()
         {
             progress = 0;
+            completed = false;
         }
         /// <summary>
         /// Expects progress to be below encounters.Count, so it must not be called once the region
@@ -55,7 +56,7 @@ public class BattleManager : MonoBehaviour
 
         /// <summary>
         /// Completion is flagged as soon as the last encounter is passed; Reset clears progress
-        /// only, not this flag.
+        /// and this flag.
         /// </summary>
         public void Advance()
         {
@@ -110,7 +111,7 @@ public class BattleManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Rewinds every region and returns to the first one.
+    /// Rewinds every region and returns to the first one, with its background.
     /// </summary>
     public void ResetProgress()
     {
@@ -119,6 +120,7 @@ public class BattleManager : MonoBehaviour
             regions[x].Reset();
         }
         currentRegion = Regions.Forest;
+        background.sprite = regions[(int)currentRegion].backgroundArt;
     }
     /// <summary>
     /// The ritual is started before the region advances, so it receives the enemy that was just
@@ -166,6 +168,7 @@ public class BattleManager : MonoBehaviour
         Debug.Log("Player has been vanquished, transition to ritual");
         player.Retreat();
         OnPlayerDeath.Invoke();
+        TransitionToRitual(false);
     }
 
     public void PlayerAttack(BodyPartID id)
@@ -288,15 +291,12 @@ public class BattleManager : MonoBehaviour
 
 
     /// <summary>
-    /// TransitionToBattle already fires BattleStart and starts the player's turn, so on the first
-    /// battle both happen twice.
+    /// TransitionToBattle fires BattleStart and starts the player's turn.
     /// </summary>
     private void StartBattle()
     {
         Debug.Log("Starting Battle");
         TransitionToBattle();
-        BattleStart.Invoke();
-        BeginPlayerTurn();
     }
 
     private void Awake()

@@ -115,7 +115,7 @@ public class Entity
     }
     /// <summary>
     /// Each part takes at least 1, and spirit loses the total: with 3 parts and 4 damage each part
-    /// loses 4 and spirit loses 12.
+    /// loses 4 and spirit loses 12. Empty slots take nothing.
     /// </summary>
     public void DamageAll(int amount)
     {
@@ -123,27 +123,30 @@ public class Entity
         amount = Mathf.Max(1, amount);
         for (int x = 0; x < parts.Count; x++)
         {
-            totalAmount += amount;
-            parts[x].TakeDamage(amount);
+            if (parts[x] != null)
+            {
+                totalAmount += amount;
+                parts[x].TakeDamage(amount);
+            }
         }
         SpiritDamage(totalAmount);
     }
 
     /// <summary>
-    /// An out-of-range slot redirects to a random part, and spirit is then reduced only once,
-    /// inside DamageRandom, plus once more here.
+    /// An out-of-range or empty slot redirects to a random part, and spirit is then reduced only
+    /// once, inside DamageRandom.
     /// </summary>
     public void DamageSlot(int amount, int slot)
     {
-        if (slot >= parts.Count)
+        if (slot >= parts.Count || parts[slot] == null)
         {
             DamageRandom(amount);
         }
         else
         {
             parts[slot].TakeDamage(amount);
+            SpiritDamage(amount);
         }
-        SpiritDamage(amount);
     }
     public void Healing(int amount)
     {

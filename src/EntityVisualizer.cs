@@ -84,13 +84,17 @@ public class EntityVisualizer : MonoBehaviour
 
     /// <summary>
     /// Player parts always use the player sprite; enemy parts switch to the damaged sprite once
-    /// they are Dead.
+    /// they are Dead. An empty slot hides its socket.
     /// </summary>
     public void BuildVisuals(Entity entity, bool player)
     {
         for(int x = 0; x < entity.parts.Count; x++)
         {
-            if (player)
+            if (entity.parts[x] == null)
+            {
+                sockets[x].Hide();
+            }
+            else if (player)
             {
                 sockets[x].Set(entity.parts[x].definition.playerSprite);
             }

@@ -167,9 +167,9 @@ public class PartDatabase : MonoBehaviour
 
 	public void DefaultAttack(Entity targetEntity, AbilityTarget target, BodyPartID sourceID, float scalar)
 	{
-		// Random.Range with ints excludes the upper bound, so with DamageLow 1 and DamageHigh 2
-		// the roll is always 1. The scalar is applied before truncation, so 3 * 0.5 gives 1.
-		int baseDamage = (int)(Random.Range(database[sourceID].DamageLow, database[sourceID].DamageHigh) * scalar);
+		// Random.Range with ints excludes the upper bound, so 1 is added to reach DamageHigh.
+		// The scalar is applied before truncation, so 3 * 0.5 gives 1.
+		int baseDamage = (int)(Random.Range(database[sourceID].DamageLow, database[sourceID].DamageHigh + 1) * scalar);
 		// The roll is 0..99 times accuracyScalar. A scalar above 1 makes the roll bigger and so
 		// lowers the hit chance against the same accuracy.
 		int randomRoll = (int)(Random.Range(0, 100) * database[sourceID].accuracyScalar);

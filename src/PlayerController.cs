@@ -200,8 +200,12 @@ public class PlayerController : MonoBehaviour
 		return rv;
 	}
 
+	/// <summary>
+	/// Clears the dead flag and heals, so the next battle finds the monster alive.
+	/// </summary>
 	public void Retreat()
 	{
+		entity.Reset();
 	}
 	
 	/// <summary>
