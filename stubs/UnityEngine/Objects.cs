@@ -48,7 +48,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public override bool Equals(object other) => ReferenceEquals(this, other);
 		public override int GetHashCode() => base.GetHashCode();
-		public override string ToString() => name;
 	}
 
 	public sealed class GameObject : Object
@@ -78,14 +77,6 @@ namespace UnityEngine
 			components.Add(component);
 			(component as MonoBehaviour)?.AwakeIfActive();
 			return component;
-		}
-
-		public T GetComponent<T>() where T : Component
-		{
-			foreach (Component c in components)
-				if (c is T t)
-					return t;
-			return null;
 		}
 
 		/// <summary>Deactivating ends the coroutines of everything under the object.</summary>
@@ -144,7 +135,6 @@ namespace UnityEngine
 	public class RectTransform : Transform
 	{
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 sizeDelta { get; set; }
 	}
 
 	public sealed class Coroutine
@@ -242,14 +232,13 @@ namespace UnityEngine
 	public static class Engine
 	{
 		internal static readonly List<GameObject> objects = new List<GameObject>();
-		public static int frameCount { get; private set; }
+		internal static int frameCount;
 
 		/// <summary>Start before a behaviour's first Update, then Update, OnGUI and the coroutines.</summary>
 		public static void Frame(float deltaTime)
 		{
 			frameCount++;
 			Time.deltaTime = deltaTime;
-			Time.time += deltaTime;
 			List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 			foreach (GameObject gameObject in objects.ToArray())
 				foreach (Component c in gameObject.components)

@@ -30,11 +30,8 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		public Sprite sprite { get; set; }
-		public void SetNativeSize()
-		{
-			if (sprite != null)
-				rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
-		}
+		/// <summary>No renderer: an image's size matters to nothing here.</summary>
+		public void SetNativeSize() { }
 	}
 
 	public class Text : Graphic
