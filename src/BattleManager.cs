@@ -261,8 +261,8 @@ public class BattleManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The turn flag is cleared before the player's action resolves, so hit and miss calls after
-    /// this point count as the enemy's.
+    /// The turn flag is cleared after the player's ability has resolved, so hit and miss calls
+    /// after this point count as the enemy's.
     /// </summary>
     public void PlayerTakeTurn()
     {

@@ -24,7 +24,7 @@ public class Socket
     public void Reset()
     {
         occupied = false;
-        image = null;
+        image.sprite = null;
         Hide();
         Tint(Color.white);
     }

@@ -100,6 +100,7 @@ public class RitualController : MonoBehaviour
 
 	public void DoneClicked()
 	{
+		selectedIndex = -1;
 		BattleManager.instance.RitualDone();
 	}
 	
