@@ -84,7 +84,7 @@ public class AbilityDetails : MonoBehaviour
         // A zero starting HP leaves the bar empty instead of dividing by zero.
         if (part.definition.startingHp != 0)
         {
-            normalizedHP = ((float)part.hp / (float)part.definition.startingHp);
+            normalizedHP = (float)part.hp / part.definition.startingHp;
         }
         hpBar.value = Mathf.Lerp(0, hpBar.maxValue, normalizedHP);
     }

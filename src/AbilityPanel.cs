@@ -66,7 +66,7 @@ public class AbilityPanel : MonoBehaviour
         float normalizedHP = 0f;
         if (part.definition.startingHp != 0)
         {
-            normalizedHP = ((float)part.hp / (float)part.definition.startingHp);
+            normalizedHP = (float)part.hp / part.definition.startingHp;
             Debug.Log("Normalized HP " + part.definition.name + " " + normalizedHP);
         }
         hpSlider.value = Mathf.Lerp(0, hpSlider.maxValue, normalizedHP);

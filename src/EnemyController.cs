@@ -80,7 +80,7 @@ public class EnemyController : MonoBehaviour
         float normalizedHP = 0f;
         if (entity.startingSpirit != 0)
         {
-            normalizedHP = ((float)entity.spirit / (float)entity.startingSpirit);
+            normalizedHP = (float)entity.spirit / entity.startingSpirit;
             Debug.Log("Normalized HP " + entity.Name + " " + normalizedHP);
         }
         hpBar.value = Mathf.Lerp(0, hpBar.maxValue, normalizedHP);

@@ -47,7 +47,7 @@ public class RitualController : MonoBehaviour
 			if(PlayerController.instance.entity.parts[i] != null && PlayerController.instance.entity.parts[i].status != Status.Dead)
 			{
 				activePartDisplays[i].Display(PlayerController.instance.entity.parts[i]);
-				if(i == selectedIndex && (int)selectedList == (int)PartList.Active)
+				if(i == selectedIndex && selectedList == PartList.Active)
 				{
 					activePartDisplays[i].SetState(SummonPartDisplay.State.Selected);
 				}
