@@ -136,7 +136,7 @@ public class PlayerController : MonoBehaviour
 		StartCoroutine(AnimateTurn());
 	}
 
-	System.Collections.IEnumerator AnimateTurn()
+	IEnumerator AnimateTurn()
 	{
 		yield return new WaitForSeconds(0.5f);
 		BattleManager.instance.EndPlayerTurn();
