@@ -147,7 +147,7 @@ public class PlayerController : MonoBehaviour
 	/// </summary>
 	public bool CheckStatus()
 	{
-		bool rv = false;
+		bool alive = false;
 		if(entity.dead)
 		{
 			Die();
@@ -157,7 +157,7 @@ public class PlayerController : MonoBehaviour
 		{
 			if(entity.parts[i] != null && entity.parts[i].status != Status.Dead && entity.parts[i].status != Status.Disabled)
 			{
-				rv = true;
+				alive = true;
 				switch(i)
 				{
 					case 0:
@@ -193,11 +193,11 @@ public class PlayerController : MonoBehaviour
 				}
 			}
 		}
-		if(!rv)
+		if(!alive)
 		{
 			Die();
 		}
-		return rv;
+		return alive;
 	}
 
 	/// <summary>
