@@ -48,8 +48,7 @@ public class BattleManager : MonoBehaviour
             if (encounters[progress].random)
             {
                 // Random encounters draw evenly from randomEntities, which must not be empty.
-                int rando = Random.Range(0,randomEntities.Count);
-                return randomEntities[rando];
+                return randomEntities[Random.Range(0, randomEntities.Count)];
             }
             return encounters[progress].enemyID;
         }
