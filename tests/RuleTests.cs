@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-/// <summary>The battle rules that the jobs rest on.</summary>
+/// <summary>The battle rules: damage by targeting mode, and the damage roll.</summary>
 public class RuleTests
 {
 	static Entity Deer()
@@ -15,7 +15,7 @@ public class RuleTests
 	[Fact]
 	public void DamageFollowsTheTargetingMode()
 	{
-		JobTests.Load();
+		PlayTests.Load();
 		Entity deer = Deer();
 		deer.Damage(3, AbilityTarget.FirstSlot);
 		Assert.Equal((7, 12), (deer.parts[0].hp, deer.spirit));
@@ -44,9 +44,9 @@ public class RuleTests
 	[Fact]
 	public void TheDamageRollReachesDamageHigh()
 	{
-		JobTests.Load();
+		PlayTests.Load();
 		HashSet<int> dealt = new HashSet<int>();
-		JobTests.Heard(() =>
+		PlayTests.Heard(() =>
 		{
 			for (int i = 0; i < 200; i++)
 			{

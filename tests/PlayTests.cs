@@ -7,8 +7,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job of ../shared/JOBS.md, through the example's scene and its commands.</summary>
-public class JobTests
+/// <summary>What the player and the scene do, one test each, through the example's scene and its commands.</summary>
+public class PlayTests
 {
 	internal static Scene Load(int seed = 1)
 	{
